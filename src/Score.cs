@@ -26,8 +26,8 @@ public class Score {
 	
 	public static bool setHighScore() {
 		float h = getHighScore();
-		if (score < h) {
-			PlayerPrefs.SetFloat(key, time);	
+		if (score > h) {
+			PlayerPrefs.SetFloat(key, score);	
 			return true;
 		}
 		return false;

@@ -12,7 +12,6 @@ public class EnemyController : MonoBehaviour {
     public GameObject truck2Prefab;
     public GameObject obstaclePrefab;
 
-    private bool _spawn;
     private float distance;
 
     private GameObject latestEnemy;
@@ -24,13 +23,13 @@ public class EnemyController : MonoBehaviour {
 
     private void startGame()
     {
-        _spawn = true;
+        Enemy.canSpawn = true;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (!_spawn)
+        if (!Enemy.canSpawn)
         {
             return;
         }
