@@ -84,7 +84,7 @@ public static class Player {
 		foreach (var o in Engine.sceneObjects.Where(o => o.activeInHierarchy)) {
 			var line = o.name + " " + o.transform.position;
 			if (o.transform.localEulerAngles.z != 0) {
-				line += " turned " + o.transform.localEulerAngles.z;
+				line += " turned " + o.transform.localEulerAngles.z.ToString("0.#");
 			}
 			if (o.transform.localScale.x != 1) {
 				line += " scale " + o.transform.localScale.x.ToString("0.0");

@@ -11,9 +11,20 @@ static class Play {
 
 	// A fresh run of the player at scene, with the stages up to savedStage open and no saved progress.
 	public static void Start(int scene, int savedStage = 1) {
-		foreach (var type in typeof(Car).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()).Where(t => !t.ContainsGenericParameters)) {
-			type.TypeInitializer?.Invoke(null, null);
-		}
+		Settings.CONTROL_TYPE = Settings.TILT;
+		Settings.AUTO_RUN = Settings.SOUND = Settings.BACKGROUND_SOUND = true;
+		Settings.DIRECTION = 1;
+		Car.reset();
+		Car.canMove = Car.impact = Car.changingState = false;
+		Score.reset();
+		Score.score = 0;
+		Road.reset();
+		Road.statusCanUpdate = Enemy.canSpawn = Enemy.force_spawn_petrol_car_flag = true;
+		WaveParams.wave_params.Clear();
+		Time.timeScale = 1;
+		Engine.quit = false;
+		Input.acceleration = Vector3.zero;
+		Input.touchCount = 0;
 		UnityEngine.Random.seed = 7;
 		Console.SetOut(output = new StringWriter());
 		PlayerPrefs.path = Path.GetTempFileName();
@@ -76,5 +87,12 @@ static class Play {
 		Car.health = 1;
 		Hit(e => e.enemy1Prefab, 10);
 		Run("wait 1.1");
+	}
+
+	// Runs the action and checks that it printed the line.
+	public static void Output(Action action, string line) {
+		int start = output.ToString().Length;
+		action();
+		Assert.Contains(line, output.ToString().Substring(start));
 	}
 }
