@@ -38,6 +38,9 @@ public static class Player {
 					Input.acceleration = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), 0, 0);
 					break;
 				case "touch":
+					if (Array.IndexOf(new[] { "left", "right", "off" }, words[1]) < 0) {
+						throw new FormatException();
+					}
 					Input.touchCount = words[1] == "off" ? 0 : 1;
 					Input.touch = new Touch { position = new Vector2(Screen.width * (words[1] == "left" ? 0.25f : 0.75f), Screen.height / 2f), phase = TouchPhase.Stationary };
 					break;
