@@ -68,6 +68,7 @@ public class MenuController : MonoBehaviour
 		}
 		
 		if (Input.GetMouseButtonDown(0)) {
+			selectedObj = null;
 			Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(mouseWorldPos, Vector2.zero);
 			

@@ -88,6 +88,7 @@ public class SettingsController : MonoBehaviour {
 			onBackKeyPress ();
 			
 		} else if (Input.GetMouseButtonDown(0)) {
+			selectedObj = null;
 			// A raycast with a zero direction acts as a point test, returning every 2D collider
 			// under the touch.
 			Vector3 wp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
