@@ -50,7 +50,7 @@ public class CutinController : MonoBehaviour {
     {
         if (isCompleteCutin)
         {
-            Application.LoadLevel(1);
+            Application.LoadLevel(Settings.MAP_SCENE);
         }
         else
         {

@@ -86,7 +86,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(petrolPrefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     petrolPrefab.transform.rotation) as GameObject;    
             }
         }
@@ -108,7 +108,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(enemy1Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     enemy1Prefab.transform.rotation) as GameObject;
             }
         }
@@ -119,7 +119,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(enemy2Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     enemy2Prefab.transform.rotation) as GameObject;
             }
         }
@@ -130,7 +130,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(enemy3Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     enemy3Prefab.transform.rotation) as GameObject;
             }
         }
@@ -141,7 +141,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(enemy4Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     enemy4Prefab.transform.rotation) as GameObject;
             }
         }
@@ -152,7 +152,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(enemy5Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     enemy5Prefab.transform.rotation) as GameObject;
             }
         }
@@ -163,7 +163,7 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(truck1Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                         truck1Prefab.transform.rotation) as GameObject;
             }
         }
@@ -174,13 +174,13 @@ public class EnemyController : MonoBehaviour {
             if (percent < totalPercent)
             {
                 return Instantiate(truck2Prefab,
-                    new Vector3(x, Enemy.start_y, -1),
+                    new Vector3(x, Enemy.start_y, Enemy.Z),
                     truck2Prefab.transform.rotation) as GameObject;
             }
         }
 
         return Instantiate(enemy1Prefab,
-                new Vector3(x, Enemy.start_y, -1),
+                new Vector3(x, Enemy.start_y, Enemy.Z),
                 enemy1Prefab.transform.rotation) as GameObject;
     }
 }
