@@ -118,7 +118,7 @@ public static class Scenes {
 		var car = button("car", Car.CONST_POSITION.x, Car.CONST_POSITION.y, 8, 14).AddComponent<CarController>();
 		car.collider2D.isTrigger = true;
 		car.gameObject.AddComponent<Rigidbody2D>();
-		sound(car.gameObject, "bakeSound");
+		sound(car.gameObject, "brakeSound");
 		sound(car.gameObject, "petrolSound");
 		car.explosion = sprite("explosion", 0, 0);
 		car.explosion.AddComponent<ExplosionController>();

@@ -13,7 +13,7 @@ public class CarController : MonoBehaviour
     public GameObject heart3_background;
     public GameObject pBar;
     private float stopTime;
-    private AudioSource bakeSound;
+    private AudioSource brakeSound;
     private AudioSource petrolSound;
     private static Color NORMAL_PETROL = new Color(1f - 151f / 255f, 1f, 0f);
     private static Color DEPLETED_PETROL = new Color(1f, 1f - 225f / 255f, 1f - 225f / 255f);
@@ -27,7 +27,7 @@ public class CarController : MonoBehaviour
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         var sounds = GetComponents<AudioSource>();
-        bakeSound = sounds[0];
+        brakeSound = sounds[0];
         petrolSound = sounds[1];
     }
 
@@ -225,7 +225,7 @@ public class CarController : MonoBehaviour
         {
             transform.collider2D.isTrigger = false;
         }
-        Settings.playSound(bakeSound);
+        Settings.playSound(brakeSound);
     }
 
     private void updateHealth()
