@@ -248,7 +248,7 @@ public class MainController : MonoBehaviour
 		
 		float prob = Road.changeDirectionProbability;
 		if (WaveParams.wave_params.ContainsKey("road_change_direction_prob")) {
-			prob = (float) WaveParams.wave_params[("road_change_direction_prob")];
+			prob = (float) WaveParams.wave_params["road_change_direction_prob"];
 		}
 		
 		float value = Random.value;
@@ -352,7 +352,7 @@ public class MainController : MonoBehaviour
 	private void updateGameOverDialog() {
 		int targetScore = 1000;
 		if (WaveParams.wave_params.ContainsKey("wave_finish_score")) {
-			targetScore = (int) WaveParams.wave_params[("wave_finish_score")];
+			targetScore = (int) WaveParams.wave_params["wave_finish_score"];
 		}
 		
 		dialogScore.GetComponent<TextMesh>().text = "" + Score.score;

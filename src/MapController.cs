@@ -56,8 +56,7 @@ public class MapController : MonoBehaviour
 		positions = new Vector3[buttons.Length];
 		
 		for (int i = 0; i < buttons.Length; i++) {
-			Vector3 position = buttons[i].transform.localPosition;
-			positions[i] = position;
+			positions[i] = buttons[i].transform.localPosition;
 		}
 		
 		AudioSource[] audios = GetComponents<AudioSource>();
@@ -141,8 +140,7 @@ public class MapController : MonoBehaviour
 		Settings.playSound(buttonClick);
 		
 		for (int i = 0; i < 10; i++) {
-			GameObject temp = buttons[i];
-			if (temp == button) {
+			if (buttons[i] == button) {
 				WaveParams.changeWave(i + 1);
 				Application.LoadLevel(Settings.GAME_SCENE);
 			}

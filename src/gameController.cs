@@ -119,7 +119,7 @@ public class GameController : MonoBehaviour {
         {
             newCurrentPoint = newPointMax;
         }
-	    var percent = (float)newCurrentPoint / (float)newPointMax;
+	    var percent = (float)newCurrentPoint / newPointMax;
 
         var newY = percent * totalDis + Road.STATUS_START_POS.y;
         statusCar.transform.localPosition = new Vector3(Road.STATUS_START_POS.x, newY, Road.STATUS_START_POS.z);
