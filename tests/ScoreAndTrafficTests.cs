@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SlipTests {
+public class ScoreAndTrafficTests {
 	[Fact]
 	public void OnlyAScoreAboveTheBestShowsTheNewBestIcon() {
 		Play.Drive(1);

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of the game, driven through the player's scenes and commands.
-public class JobTests {
+// One test for each thing the game does, driven through the player's scenes and commands.
+public class GameTests {
 	static Color CYAN = new Color(0, 1, 1);
 
 	[Fact]
