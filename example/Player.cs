@@ -70,14 +70,15 @@ public static class Player {
 	// Presses on one object and releases on the other, a frame each.
 	static void click(string pressName, string releaseName) {
 		var press = GameObject.Find(pressName);
-		if (press == null || GameObject.Find(releaseName) == null) {
+		var release = GameObject.Find(releaseName);
+		if (press == null || release == null) {
 			Console.WriteLine("no " + (press == null ? pressName : releaseName) + " here");
 			return;
 		}
 		Input.mousePosition = Camera.main.WorldToScreenPoint(press.transform.position);
 		Input.mouseButtonDown = Input.mouseButtonHeld = true;
 		Engine.Step(FRAME);
-		Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(releaseName).transform.position);
+		Input.mousePosition = Camera.main.WorldToScreenPoint(release.transform.position);
 		Input.mouseButtonHeld = false;
 		Input.mouseButtonUp = true;
 		Engine.Step(FRAME);
